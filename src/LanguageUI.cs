@@ -1,0 +1,111 @@
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Language picker: selecting a toggle opens a confirmation panel instead of applying the language
+/// at once.
+/// </summary>
+public class LanguageUI : GameWindow
+{
+	private GameObject catalogue;
+	private GameObject really;
+    private Toggle[] tgAry;
+	private string[] languageAry;
+	private string language=string.Empty;
+
+    public LanguageUI()
+	{
+	}
+
+	public override void init()
+	{
+        // The order must match the toggle children under Catalogue/Content; child i is taken for
+        // entry i.
+        languageAry = new string[] { "CN", "TW", "EN", "JP", "KO", "DE", "FR", "RU" };
+        tgAry = new Toggle[languageAry.Length];
+
+		catalogue = transform.Find("Catalogue").gameObject;
+		really = transform.Find("Really").gameObject;
+		Transform parent = catalogue.transform.Find("Content");
+        for (int i = 0; i < languageAry.Length; i++)
+        {
+            // Copied per iteration so each listener keeps its own code.
+            string lang = languageAry[i];
+            Toggle toggle = parent.GetChild(i).GetComponent<Toggle>();
+            // A toggle is preset only when its code equals CurrentLanguage exactly.
+            if (languageAry[i].Equals(LocalizationManager.CurrentLanguage))
+            {
+                toggle.isOn = true;
+            }
+            toggle.onValueChanged.AddListener((arg0) =>
+            {
+                // Only turning a toggle on reacts; the events fired when others switch off are
+                // ignored.
+                if (arg0)
+                {
+                    onValueChanged_Language(lang);
+                }
+            });
+            tgAry[i] = toggle;
+        }
+
+		Button component = really.transform.Find("OK").GetComponent<Button>();
+		component.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_Ok));
+		Button component2 = really.transform.Find("NO").GetComponent<Button>();
+		component2.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_no));
+		Button component3 = transform.Find("BackBtn").GetComponent<Button>();
+		component3.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_Back));
+	}	
+
+	private void onValueChanged_Language(string language)
+	{
+		SoundManager.Manage.playEffectById(1001);
+        this.language = language;
+		catalogue.SetActive(false);
+		really.SetActive(true);
+	}
+
+	private void btnCallBack_Ok()
+	{
+		SoundManager.Manage.playEffectById(1001);
+		SingleClass<GameManage>.Interface.setLanguage(language);
+		gameObject.SetActive(false);
+	}
+	
+	private void btnCallBack_no()
+	{
+        btnCallBack_Back();
+	}
+
+	private void btnCallBack_Back()
+	{
+		// Resets the toggles to the active language so that a cancelled choice does not stay
+		// selected.
+		for (int i = 0; i < languageAry.Length; i++)
+		{
+            if (languageAry[i].Equals(LocalizationManager.CurrentLanguage))
+			{
+                if (!tgAry[i].isOn)
+				{
+                    tgAry[i].isOn = true;
+				}                
+			}
+            else {
+                tgAry[i].isOn = false;
+            }
+		}
+        SoundManager.Manage.playEffectById(1001);
+        gameObject.SetActive(false);
+	}	
+
+	/// <summary>
+	/// Always opens on the list with the confirmation panel hidden.
+	/// </summary>
+	public void show()
+	{
+		catalogue.SetActive(true);
+		really.SetActive(false);
+		gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Single-instance component base: the static reference points at the last instance that woke.
+/// </summary>
+public abstract class SingleClass<T> : MonoBehaviour where T : SingleClass<T>
+{
+	private static T _interface = null;
+	protected SingleClass()
+	{
+	}
+
+	public static T Interface
+	{
+		get
+		{
+			return _interface;
+		}
+	}
+	
+	protected void Awake()
+	{
+		// A second instance replaces the first here; no duplicate check is made.
+		_interface = this as T;
+	}
+	
+	protected void OnDestroy()
+	{
+		// Any destroyed instance clears the reference, even if it was not the current one.
+		_interface =null;
+	}
+}
