@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 楼层
+/// </summary>
+public class Building : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+public class StoreUI : GameWindow
+{
+    public void show() { }
+}
