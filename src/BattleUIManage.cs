@@ -65,9 +65,9 @@ public class BattleUIManage : MonoBehaviour
             currentLevel.text = User.Mange.ArenaLevel + string.Empty;
             bestScore.text = User.Mange.StageMaxScore + string.Empty;
 
-            // upDateProgress increments before drawing, so the bar starts one checkpoint past
-            // CurrentTier; tier 2 with ToPoint 10 gives 3/10 = 0.3.
-            barValue = ArenaManage.Manage.CurrentTier;
+            // upDateProgress increments before drawing, so it starts one below CurrentTier; tier 2
+            // with ToPoint 10 gives 2/10 = 0.2, a fresh level 0.
+            barValue = ArenaManage.Manage.CurrentTier - 1;
             upDateProgress(null);
         }
         else

@@ -55,7 +55,7 @@ public sealed class GameSession : IDisposable
     public void SeedPlayer(string extra = "")
     {
         string now = DateTime.Now.ToString();
-        Post("user.firstLogin#1000,user.GameNum#3,user.StageMaxScore#120,user.EndlessScore#340,user._gem#150,user.UserLanguage#EN,user.PackageTime#" + now + ",user.loginTime#" + now + "," + extra);
+        Post("user.firstLogin#1000,user.GameNum#3,user.StageMaxScore#120,user.EndlessScore#340,user._gem#150,user.UserLanguage#EN,user._packageId#1,user.PackageTime#" + now + ",user.loginTime#" + now + "," + extra);
     }
 
     public Host Launch()
@@ -94,6 +94,72 @@ public sealed class GameSession : IDisposable
     {
         int slash = path.IndexOf('/');
         return GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).GetComponent<Text>().text;
+    }
+
+    public static GameState State
+    {
+        get { return GameManage.Interface.CurrentGameState; }
+    }
+
+    /// <summary>Runs frames until the condition holds, five seconds at most.</summary>
+    public static void RunUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 300 && !condition(); i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.True(condition());
+    }
+
+    /// <summary>Turns the tower so that the ball is over a segment of the floor below it that fits; false where none does.</summary>
+    public static bool TurnTo(Func<Terrace, bool> fits)
+    {
+        Transform tower = ArenaManage.Manage.AllBuilding;
+        for (int i = 0; i < Building.SegmentCount; i++)
+        {
+            float angle = tower.localEulerAngles.y + Building.SegmentAngle;
+            tower.localEulerAngles = new Vector3(0, angle, 0);
+            if (fits(ArenaManage.Manage.CurrentBuilding.getTerrace(angle)))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>Drops the ball through the gaps of the next floors in one fall.</summary>
+    public static void FallThrough(int floors)
+    {
+        for (int i = 0; i < floors; i++)
+        {
+            int tier = ArenaManage.Manage.CurrentTier;
+            Assert.True(TurnTo(t => t == null));
+            RunUntil(() => ArenaManage.Manage.CurrentTier > tier);
+        }
+    }
+
+    /// <summary>How far one drag turns the tower, dragged while the ball is in the air; the turn is undone.</summary>
+    public static float DragTurn(GameSession game, float dx)
+    {
+        Transform ball = GameObject.Find("Ball").transform;
+        float floor = ArenaManage.Manage.CurrentBuilding.transform.position.y;
+        RunUntil(() => ball.position.y > floor + 0.3f);
+        Transform tower = ArenaManage.Manage.AllBuilding;
+        float before = tower.localEulerAngles.y;
+        game.Run("drag " + dx, "wait 0.2");
+        float turned = Mathf.Repeat(before - tower.localEulerAngles.y, 360f);
+        tower.localEulerAngles = new Vector3(0, before, 0);
+        return turned;
+    }
+
+    /// <summary>Passes floors until one with an obstacle is below the ball, and lets the ball land on it.</summary>
+    public static void Die()
+    {
+        while (!TurnTo(t => t != null && t.terraceType == TerraceType.Obstacle))
+        {
+            FallThrough(1);
+        }
+        RunUntil(() => State == GameState.Stop);
     }
 
     public void Dispose()

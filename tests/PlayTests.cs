@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PlayTests
+{
+    private const string Played = "user._dailyBonusId#8,user._taskId#8,user._firstDieForEveryDay#1000,";
+
+    [Fact]
+    public void FirstLaunchDropsTheBallIntoStageModeWithTheGuidanceOnce()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Launch();
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.Equal(ArenaType.StageMode, ArenaManage.Manage.CurrentArenaType);
+            Assert.Contains("MainCanvas/HUD/Content/Guidance: Drag to turn the tower", game.Screen);
+
+            game.Launch();
+            Assert.Equal(GameState.InHall, GameSession.State);
+            game.Run("tap Item1/Receive", "wait 3", "tap StageBtn", "wait 2");
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.DoesNotContain("Guidance", game.Screen);
+        }
+    }
+
+    [Fact]
+    public void StageRunScoresPassedFloorsAndAFastFallEarnsGemsAndSmashes()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer(Played);
+            game.Launch();
+            game.Run("tap StageBtn", "wait 2");
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Transform tower = ArenaManage.Manage.AllBuilding;
+            float slow = GameSession.DragTurn(game, 1);
+            Assert.InRange(slow, 15f, 30f);
+            User.Mange.Operate = 10;
+            Assert.InRange(GameSession.DragTurn(game, 1), 1.9f * slow, 2.1f * slow);
+
+            GameSession.FallThrough(1);
+            Assert.Contains("Main/Score: 10", game.Screen);
+            Image bar = GameObject.Find("MainCanvas/HUD/Content/Main/Bar").GetComponent<Image>();
+            Assert.Equal(0.1f, bar.fillAmount, 3);
+            GameSession.TurnTo(t => t != null && t.terraceType == TerraceType.Security);
+            game.Run("wait 0.5");
+
+            GameSession.FallThrough(3);
+            Building next = ArenaManage.Manage.CurrentBuilding;
+            GameSession.TurnTo(t => t != null && t.terraceType == TerraceType.Obstacle);
+            GameSession.RunUntil(() => ArenaManage.Manage.CurrentTier == 5);
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.Contains("Main/Score: 110", game.Screen);
+            Material smashed = TerraceMaterialManage.Manage.getMaterial(TerraceMaterialType.Smashed);
+            foreach (Transform terrace in next.transform)
+            {
+                Assert.Equal(smashed, terrace.GetComponent<MeshRenderer>().material);
+            }
+
+            GameSession.Die();
+            game.Run("tap NoThanks");
+            Assert.Contains("ClearingUI/Gems: +3", game.Screen);
+            Assert.Equal(153, User.Mange.Gem);
+        }
+    }
+}
