@@ -51,11 +51,13 @@ public sealed class GameSession : IDisposable
         }
     }
 
+    public const string Bests = "user.StageMaxScore#120,user.EndlessScore#340,";
+
     /// <summary>A player who has played before, with bonus 1 due.</summary>
-    public void SeedPlayer(string extra = "")
+    public void SeedPlayer(string extra = Bests)
     {
         string now = DateTime.Now.ToString();
-        Post("user.firstLogin#1000,user.GameNum#3,user.StageMaxScore#120,user.EndlessScore#340,user._gem#150,user.UserLanguage#EN,user._packageId#1,user.PackageTime#" + now + ",user.loginTime#" + now + "," + extra);
+        Post("user.firstLogin#1000,user.GameNum#3,user._gem#150,user.UserLanguage#EN,user._packageId#1,user.PackageTime#" + now + ",user.loginTime#" + now + "," + extra);
     }
 
     public Host Launch()
@@ -108,7 +110,7 @@ public sealed class GameSession : IDisposable
         {
             Engine.RunFrames(1);
         }
-        Assert.True(condition());
+        Assert.True(condition(), "state " + State + " ball " + GameObject.Find("Ball").transform.position + " floor " + ArenaManage.Manage.CurrentBuilding.transform.position + " tier " + ArenaManage.Manage.CurrentTier);
     }
 
     /// <summary>Turns the tower so that the ball is over a segment of the floor below it that fits; false where none does.</summary>
@@ -152,14 +154,21 @@ public sealed class GameSession : IDisposable
         return turned;
     }
 
-    /// <summary>Passes floors until one with an obstacle is below the ball, and lets the ball land on it.</summary>
+    /// <summary>Keeps an obstacle of the floor below under the ball, passing floors that have none, until the ball dies.</summary>
     public static void Die()
     {
-        while (!TurnTo(t => t != null && t.terraceType == TerraceType.Obstacle))
+        for (int i = 0; i < 3000 && State == GameState.InGame; i++)
         {
-            FallThrough(1);
+            if (TurnTo(t => t != null && t.terraceType == TerraceType.Obstacle))
+            {
+                Engine.RunFrames(1);
+            }
+            else
+            {
+                FallThrough(1);
+            }
         }
-        RunUntil(() => State == GameState.Stop);
+        Assert.NotEqual(GameState.InGame, State);
     }
 
     public void Dispose()

@@ -58,7 +58,7 @@ public class LaunchTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer("user._dailyBonusId#8,");
+            game.SeedPlayer(GameSession.Bests + "user._dailyBonusId#8,");
             game.Launch();
             for (int gem = 1; gem <= 20; gem++)
             {
@@ -83,7 +83,7 @@ public class LaunchTests
             Assert.Contains("SDK postEvent: Game#OpenGame#1", log);
             Assert.Contains("SDK postEvent: Game#EnterGame#1", log);
 
-            game.SeedPlayer("user._dailyBonusId#8,");
+            game.SeedPlayer(GameSession.Bests + "user._dailyBonusId#8,");
             game.Log = new System.IO.StringWriter();
             game.Launch();
             Assert.Single(game.Log.ToString().Split('\n'), line => line == "Ad: banner");

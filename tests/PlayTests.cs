@@ -29,10 +29,12 @@ public class PlayTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(Played);
+            game.SeedPlayer(GameSession.Bests + Played);
             game.Launch();
             game.Run("tap StageBtn", "wait 2");
             Assert.Equal(GameState.InGame, GameSession.State);
+            Image bar = GameObject.Find("MainCanvas/HUD/Content/Main/Bar").GetComponent<Image>();
+            Assert.Equal(0f, bar.fillAmount);
             Transform tower = ArenaManage.Manage.AllBuilding;
             float slow = GameSession.DragTurn(game, 1);
             Assert.InRange(slow, 15f, 30f);
@@ -41,7 +43,6 @@ public class PlayTests
 
             GameSession.FallThrough(1);
             Assert.Contains("Main/Score: 10", game.Screen);
-            Image bar = GameObject.Find("MainCanvas/HUD/Content/Main/Bar").GetComponent<Image>();
             Assert.Equal(0.1f, bar.fillAmount, 3);
             GameSession.TurnTo(t => t != null && t.terraceType == TerraceType.Security);
             game.Run("wait 0.5");
@@ -62,6 +63,71 @@ public class PlayTests
             game.Run("tap NoThanks");
             Assert.Contains("ClearingUI/Gems: +3", game.Screen);
             Assert.Equal(153, User.Mange.Gem);
+        }
+    }
+
+    [Fact]
+    public void EndlessRunFillsEnergyAndKeepsTheBestAcrossARestart()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer(GameSession.Bests + Played + "user._refreshRecordForEveryDay#1000,");
+            game.Launch();
+            game.Run("tap EndlessBtn", "wait 2");
+            GameSession.FallThrough(1);
+            Assert.Equal(1 / 30f, GameObject.Find("MainCanvas/HUD/Content/Main/Bar").GetComponent<Image>().fillAmount, 3);
+            Assert.Contains("Main/Score: 10", game.Screen);
+            GameSession.Die();
+            game.Run("tap NoThanks");
+            Assert.Contains("ClearingUI/MaxScore/Best: 340", game.Screen);
+            Assert.DoesNotContain("NEW RECORD", game.Screen);
+            game.Run("tap Restart", "wait 2");
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.Equal(ArenaType.EndlessMode, ArenaManage.Manage.CurrentArenaType);
+            Assert.Equal(340, User.Mange.EndlessScore);
+        }
+    }
+
+    [Fact]
+    public void DeathOffersOneReviveAboveTheNextFloor()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer(GameSession.Bests + Played);
+            game.Launch();
+            game.Run("tap StageBtn", "wait 2");
+            GameSession.Die();
+            Building killer = ArenaManage.Manage.CurrentBuilding;
+            Assert.Contains("RiseAgainUI/Progress: ", game.Screen);
+            game.Run("tap Continue");
+            Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.NotEqual(killer, ArenaManage.Manage.CurrentBuilding);
+            Assert.Equal(ArenaManage.Manage.CurrentBuilding.transform.position.y + 1.5f, GameObject.Find("Ball").transform.position.y, 1);
+            GameSession.Die();
+            Assert.DoesNotContain("RiseAgainUI", game.Screen);
+            Assert.Contains("ClearingUI/Score: ", game.Screen);
+        }
+    }
+
+    [Fact]
+    public void ResultsMarkANewRecordAndHomeShowsItInTheHall()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer(Played);
+            game.Launch();
+            game.Run("tap StageBtn", "wait 2");
+            GameSession.FallThrough(1);
+            GameSession.Die();
+            game.Run("tap NoThanks");
+            int best = User.Mange.StageMaxScore;
+            Assert.True(best >= 10);
+            Assert.Contains("ClearingUI/Score: " + best, game.Screen);
+            Assert.Contains("ClearingUI/NewRecord/Mark: NEW RECORD", game.Screen);
+            Assert.DoesNotContain("MaxScore", game.Screen);
+            game.Run("tap Home", "wait 1");
+            Assert.Equal(GameState.InHall, GameSession.State);
+            Assert.Contains("HallUI/StageBest: " + best, game.Screen);
         }
     }
 }
