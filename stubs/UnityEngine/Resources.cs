@@ -27,8 +27,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
         public void SetColor(string propertyName, Color color)
         {
+            colors[propertyName] = color;
+        }
+
+        public Color GetColor(string propertyName)
+        {
+            return colors.TryGetValue(propertyName, out Color color) ? color : Color.white;
         }
 
         public void SetTexture(string propertyName, Texture texture)
