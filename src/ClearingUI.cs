@@ -129,7 +129,8 @@ public class ClearingUI : GameWindow
     
     #region 当在线礼包领取之后
     /// <summary>
-    /// Ids at or beyond the table count mean every gift is claimed, so the gift is hidden.
+    /// Ids at or beyond the table count mean every gift is claimed, so the gift is hidden and the
+    /// id moves past the table.
     /// </summary>
     private void upDatePackageId(object obj)
     {
@@ -144,6 +145,7 @@ public class ClearingUI : GameWindow
         }
         else
         {
+            User.Mange.PackageId = packageId + 1;
             giftObj.SetActive(false);
         }
     }
@@ -163,7 +165,7 @@ public class ClearingUI : GameWindow
     
     private IEnumerator upDatePackageTime()
     {
-        if (User.Mange.PackageId < DataManage.Manage.getTable<PackageData>().table.Count)
+        if (User.Mange.PackageId <= DataManage.Manage.getTable<PackageData>().table.Count)
         {
             // PackageTime holds the time when the gift becomes claimable, stored as a date string.
             DateTime pauseT = Convert.ToDateTime(User.Mange.PackageTime);

@@ -23,15 +23,16 @@ public class PackageData : Data
         }
     }
 
+    private int _awardNum;
+
     public int AwardNum {
         get {
             if (awardNumClamp==null)
             {
                 jxAward();
             }
-            // A new random amount on every read, with both bounds inclusive.
-            int value = UnityEngine.Random.Range(awardNumClamp[0], awardNumClamp[1]);
-            return value;
+            // Drawn once when parsed, with both bounds inclusive, so every read gives the same amount.
+            return _awardNum;
         }
     }
 
@@ -42,5 +43,6 @@ public class PackageData : Data
         awardNumClamp[0] = int.Parse(temp[1]);
         // The int Random.Range excludes its maximum; "9:2:5" becomes [2,6), so 2 to 5.
         awardNumClamp[1] = int.Parse(temp[2])+1;//尾数取大了1
+        _awardNum = UnityEngine.Random.Range(awardNumClamp[0], awardNumClamp[1]);
     }
 }

@@ -372,21 +372,11 @@ public class User
         {
             DateTime tempTime = Convert.ToDateTime(loginTime);
             DateTime nowTime = DateTime.Now;
-            System.TimeSpan tempSpan = new TimeSpan(tempTime.Ticks);
-            System.TimeSpan nowSpan = new TimeSpan(nowTime.Ticks);
-            System.TimeSpan timeSpan = tempSpan.Subtract(nowSpan).Duration();
-            if (nowTime > tempTime)
-            {
-                if (timeSpan.Days >= 1)
-                {
-                    loginTime = DateTime.Now.ToString();
-                }
-            }
-
             if (nowTime > tempTime)
             {
                 if (nowTime.Day != tempTime.Day || nowTime.Month != tempTime.Month)
                 {
+                    loginTime = DateTime.Now.ToString();
                     PackageId = 1;
                     _ToDayIsShowPraise = 0;
                     _firstDieForEveryDay = 0;
