@@ -26,6 +26,11 @@ public class BallManage : MonoBehaviour
     /// </summary>
     private int passCount;
 
+    private void Start()
+    {
+        EventManage.Manage.AddEventListener(EventKey.UseSkinChange, delegate (object obj) { init(); });
+    }
+
     /// <summary>
     /// 穿上玩家当前的皮肤
     /// </summary>

@@ -19,6 +19,7 @@ public enum EventKey
     UpDateDailyBonus,
     UpDateDailyBonusTime,
     UpDatePackage,
+    UseSkinChange,
 }
 
 /// <summary>

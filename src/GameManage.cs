@@ -578,14 +578,15 @@ public class GameManage : SingleClass<GameManage>
     }
 
     /// <summary>
-    /// The applied code is also stored on the user, and onLoginSuccess reads it back on the next
-    /// login.
+    /// The applied code is also stored on the user and saved, and onLoginSuccess reads it back on
+    /// the next login.
     /// </summary>
     public void setLanguage(string _Language)
     {
         languageManage._Language = _Language;
         languageManage.ApplyLanguage();
         User.Mange.UserLanguage = _Language;
+        User.Mange.saveData();
     }
 
     public void SetLanguageStart()

@@ -55,8 +55,9 @@ public class HallUIManage : MonoBehaviour
         //可以领取下一包奖励
         if (User.Mange.DailyBonusId <= 7)
         {
-            // This is started by name and is not stopped first, so each call adds another running
-            // countdown.
+            // Stopped by name because it was started by name; this keeps a single countdown
+            // running.
+            StopCoroutine("upDateDailyBonusTime");
             StartCoroutine("upDateDailyBonusTime");
         }
     }

@@ -146,7 +146,7 @@ public class WindowManage
 
                     if (!isContains)
                     {
-                        return GemManage.Instance.PlayerGem > sortPrice[i];
+                        return GemManage.Instance.PlayerGem >= sortPrice[i];
                     }
                 }
             }

@@ -104,9 +104,15 @@ namespace UnityEngine.UI
         public UnityEvent onClick = new UnityEvent();
     }
 
+    /// <summary>At most one toggle of a group is on; its toggles are found under the group's object.</summary>
+    public class ToggleGroup : Behaviour
+    {
+    }
+
     public class Toggle : Behaviour
     {
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        public ToggleGroup group;
         [SerializeField]
         private bool m_IsOn;
 
@@ -119,8 +125,25 @@ namespace UnityEngine.UI
                 if (m_IsOn != value)
                 {
                     m_IsOn = value;
+                    if (value && group != null)
+                    {
+                        turnOffOthers(group.transform);
+                    }
                     onValueChanged.Invoke(value);
                 }
+            }
+        }
+
+        private void turnOffOthers(Transform parent)
+        {
+            foreach (Transform child in parent)
+            {
+                Toggle other = child.GetComponent<Toggle>();
+                if (other != null && other != this && other.group == group)
+                {
+                    other.isOn = false;
+                }
+                turnOffOthers(child);
             }
         }
     }
