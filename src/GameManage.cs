@@ -179,6 +179,7 @@ public class GameManage : SingleClass<GameManage>
 
         // Tables load before login because the login callback reads PackageData.
         DataManage.Manage.initForeverTable();
+        NotificationTools.Tools.Init();
         NativeConnect.Connect.callLogin(string.Empty, onLoginSuccess, onChange);
     }
 
@@ -207,6 +208,7 @@ public class GameManage : SingleClass<GameManage>
             {
                 setLanguage(User.Mange.UserLanguage);
             }
+            SetLanguageStart();
             hallUIManage.resetHall();
             ballManage.init();
 

@@ -9,7 +9,7 @@ public class NativeConnect : MonoBehaviour
 {
     private static NativeConnect _connect;
 
-    const string AndroidConnectClassName = "com.AlsaVex.HelixRush.UnityConnect";
+    public const string AndroidConnectClassName = "com.AlsaVex.HelixRush.UnityConnect";
     const string AndroidConfigClassName = "com.AlsaVex.HelixRush.BuildConfig"; 
 
     /// <summary>

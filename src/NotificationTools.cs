@@ -32,10 +32,10 @@ public class NotificationTools : MonoBehaviour
         CleanNotification();
     }
 
-    // 是否激活
+    // 是否激活：离开时设置通知，回来时清除标记
     public void OnApplicationFocus(bool focus)
     {
-        if (focus) {
+        if (!focus) {
             addGameNotification();
         } else {
             CleanNotification();
@@ -85,7 +85,7 @@ public class NotificationTools : MonoBehaviour
     /// <param name="newDate">时间点</param>
     public void NotificationMessage(string message, DateTime newDate, bool isRepeatDay)
     {
-        
+        UnityCallAndroid.CallStaticFunction(NativeConnect.AndroidConnectClassName, "addNotification", message, newDate.ToString("yyyy-MM-dd HH:mm:ss"), isRepeatDay);
     }
 
     // 清理通知

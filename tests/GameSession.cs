@@ -35,6 +35,7 @@ public sealed class GameSession : IDisposable
         proxy = "http://127.0.0.1:" + port;
         Environment.SetEnvironmentVariable("http_proxy", proxy);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Folder, "prefs.json"));
+        Environment.SetEnvironmentVariable("LC_ALL", "C.UTF-8");
     }
 
     /// <summary>Talks to the data server as the game does: with content it stores, without it answers.</summary>

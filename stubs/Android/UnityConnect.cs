@@ -1,7 +1,8 @@
 // Stand-in for the Android side of the app and its sign-in/analytics SDK (the Java class UnityConnect
 // that NativeConnect calls through AndroidJavaClass). No sign-in service is reached: login answers
 // on a later frame with the open id of the setting SDK_OPEN_ID, as the SDK would through
-// UnitySendMessage; report-role, toast and postEvent (the analytics sink) print one line each.
+// UnitySendMessage; report-role, toast, notifications and postEvent (the analytics sink) print one
+// line each.
 using System;
 using UnityEngine;
 
@@ -42,6 +43,12 @@ namespace Android
         public static void showToast(string info)
         {
             Console.WriteLine("SDK toast: " + info);
+        }
+
+        /// <summary>The device's notification service: prints the reminder and its time.</summary>
+        public static void addNotification(string message, string time, bool isRepeatDay)
+        {
+            Console.WriteLine("Notification " + time + ": " + message);
         }
 
         public static void postEvent(string info)
