@@ -25,7 +25,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static bool isQuitting { get; private set; }
 
         /// <summary>From the machine's locale setting: LC_ALL, else LC_MESSAGES, else LANG.</summary>
         public static SystemLanguage systemLanguage
@@ -49,7 +48,6 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            isQuitting = true;
             Debug.Log("Application.Quit");
         }
     }
@@ -140,11 +138,6 @@ namespace UnityEngine
         {
             prefs[key] = value;
             File.WriteAllText(file, JsonConvert.SerializeObject(prefs));
-        }
-
-        public static string GetString(string key)
-        {
-            return prefs.TryGetValue(key, out string value) ? value : string.Empty;
         }
     }
 

@@ -76,11 +76,6 @@ namespace UnityEngine
             GameObject clone = Cloner.Clone(c.gameObject);
             return clone.components[c.gameObject.components.IndexOf(c)] as T;
         }
-
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate<Object>(original);
-        }
     }
 
     public class GameObject : Object
@@ -114,11 +109,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return _transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -421,11 +411,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -590,14 +575,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -616,11 +593,6 @@ namespace UnityEngine
         {
             yield return new WaitForSeconds(time);
             invokeMessage(methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -335,11 +335,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, settings);
-        }
-
         /// <summary>Reads and writes the fields that Unity serializes, not properties.</summary>
         private class FieldResolver : DefaultContractResolver
         {

@@ -23,7 +23,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly object gate = new object();
         private static Task last = Task.CompletedTask;
@@ -78,11 +78,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone
-        {
-            get { return request.IsCompleted; }
-        }
-
         /// <summary>The frame that checks it waits for the answer, so it comes on the next frame.</summary>
         public override bool keepWaiting
         {
@@ -91,10 +86,6 @@ namespace UnityEngine
                 request.Wait();
                 return false;
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
