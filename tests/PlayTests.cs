@@ -99,8 +99,10 @@ public class PlayTests
             GameSession.Die();
             Building killer = ArenaManage.Manage.CurrentBuilding;
             Assert.Contains("RiseAgainUI/Progress: ", game.Screen);
+            int score = GameManage.Interface.PlayScore;
             game.Run("tap Continue");
             Assert.Equal(GameState.InGame, GameSession.State);
+            Assert.Equal(score, GameManage.Interface.PlayScore);
             Assert.NotEqual(killer, ArenaManage.Manage.CurrentBuilding);
             Assert.Equal(ArenaManage.Manage.CurrentBuilding.transform.position.y + 1.5f, GameObject.Find("Ball").transform.position.y, 1);
             GameSession.Die();
