@@ -54,6 +54,9 @@ public sealed class GameSession : IDisposable
 
     public const string Bests = "user.StageMaxScore#120,user.EndlessScore#340,";
 
+    /// <summary>Bonus claimed, every challenge done, the day's first death past.</summary>
+    public const string Played = "user._dailyBonusId#8,user._taskId#8,user._firstDieForEveryDay#1000,";
+
     /// <summary>A player who has played before, with bonus 1 due.</summary>
     public void SeedPlayer(string extra = Bests)
     {

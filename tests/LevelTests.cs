@@ -4,7 +4,7 @@ using Xunit;
 
 public class LevelTests
 {
-    private const string Played = "user._dailyBonusId#8,user._taskId#8,user._firstDieForEveryDay#1000,user._refreshRecordForEveryDay#1000,";
+    private const string Played = GameSession.Played + "user._refreshRecordForEveryDay#1000,";
 
     private static void finishLevel(GameSession game)
     {

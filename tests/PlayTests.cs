@@ -4,8 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-    private const string Played = "user._dailyBonusId#8,user._taskId#8,user._firstDieForEveryDay#1000,";
-
     [Fact]
     public void FirstLaunchDropsTheBallIntoStageModeWithTheGuidanceOnce()
     {
@@ -29,7 +27,7 @@ public class PlayTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played);
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             game.Run("tap StageBtn", "wait 2");
             Assert.Equal(GameState.InGame, GameSession.State);
@@ -71,7 +69,7 @@ public class PlayTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played + "user._refreshRecordForEveryDay#1000,");
+            game.SeedPlayer(GameSession.Bests + GameSession.Played + "user._refreshRecordForEveryDay#1000,");
             game.Launch();
             game.Run("tap EndlessBtn", "wait 2");
             GameSession.FallThrough(1);
@@ -93,7 +91,7 @@ public class PlayTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played);
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             game.Run("tap StageBtn", "wait 2");
             GameSession.Die();
@@ -116,7 +114,7 @@ public class PlayTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(Played);
+            game.SeedPlayer(GameSession.Played);
             game.Launch();
             game.Run("tap StageBtn", "wait 2");
             GameSession.FallThrough(1);

@@ -4,7 +4,7 @@ using Xunit;
 
 public class StoreSettingsTests
 {
-    private const string Played = GameSession.Bests + "user._dailyBonusId#8,user._taskId#8,user._firstDieForEveryDay#1000,";
+    private const string Played = GameSession.Bests + GameSession.Played;
 
     private static bool shown(string path)
     {
