@@ -108,7 +108,7 @@ public class CameraManage : MonoBehaviour {
             Vector3 lp = new Vector3(x, y, 0f);
             this.transform.localEulerAngles = lp;
             yield return new WaitForEndOfFrame();
-            _shakeTime -= Time.deltaTime * Time.timeScale;
+            _shakeTime -= Time.deltaTime;
         }
         // Restores the exact start angle so no jitter is left behind.
         this.transform.localEulerAngles = initVec;

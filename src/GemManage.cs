@@ -100,7 +100,8 @@ public class GemManage : MonoBehaviour
 
     /// <summary>
     /// The stored value changes immediately, and only the displayed number animates.
-    /// StopAllCoroutines cancels any count still running so two counts never write the text.
+    /// StopAllCoroutines cancels any count still running, and a count still waiting for its first
+    /// coin is dropped, so two counts never write the text.
     /// </summary>
     public void onGemChange(int changeValue, Vector2 startPos)
     {
@@ -108,6 +109,7 @@ public class GemManage : MonoBehaviour
         int targetNum = startNum + changeValue;
         User.Mange.changeGem(targetNum);
         StopAllCoroutines();
+        gemEffect.clearMoveCallBack();
 
         if (changeValue > 0)
         {
@@ -229,6 +231,11 @@ public class GemManage : MonoBehaviour
                 item.doMove(startPos);
             }
             effectObj.SetActive(true);
+        }
+
+        public void clearMoveCallBack()
+        {
+            onMoveCallBack = null;
         }
 
         /// <summary>
@@ -388,7 +395,7 @@ public class GemManage : MonoBehaviour
                         }
                     }
 
-                    if(timer < Time.realtimeSinceStartup)
+                    if(!moveState.Equals(MoveState.Idle) && timer < Time.realtimeSinceStartup)
                     {
                         moveState = MoveState.Idle;
                     }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
+using System.Globalization;
 using UnityEngine;
 
 public class PlayerPrefsExtend :MonoBehaviour
@@ -23,7 +24,7 @@ public class PlayerPrefsExtend :MonoBehaviour
         }
     }
 
-    private static string DataServer = "http://www.welrarix.cn/loadData/change.login";
+    private static string DataServer = "https://www.welrarix.cn/loadData/change.login";
 
     /// <summary>
     /// 保存
@@ -42,7 +43,7 @@ public class PlayerPrefsExtend :MonoBehaviour
             {
                 case "String":
                     {
-                        if (!string.IsNullOrEmpty(fiedls[i].GetValue(o).ToString()))
+                        if (!string.IsNullOrEmpty(fiedls[i].GetValue(o) as string))
                         {
                             builder.AppendFormat("{0:s}#{1:s},", fieldName, fiedls[i].GetValue(o).ToString());
                         }
@@ -53,15 +54,15 @@ public class PlayerPrefsExtend :MonoBehaviour
                 case "Int":
                 case "uInt":
                     {
-                        if ((int)fiedls[i].GetValue(o) >= 0)
+                        if (Convert.ToInt64(fiedls[i].GetValue(o)) >= 0)
                         {
-                            builder.AppendFormat("{0:s}#{1:D},", fieldName, (int)fiedls[i].GetValue(o));
+                            builder.AppendFormat("{0:s}#{1:D},", fieldName, Convert.ToInt64(fiedls[i].GetValue(o)));
                         }
                         break;
                     }
-                case "Float":
+                case "Single":
                     {
-                        builder.AppendFormat("{0:s}#{1:f},", fieldName, (float)fiedls[i].GetValue(o));
+                        builder.AppendFormat(CultureInfo.InvariantCulture, "{0:s}#{1:f},", fieldName, (float)fiedls[i].GetValue(o));
                         break;
                     }
             }
@@ -125,12 +126,12 @@ public class PlayerPrefsExtend :MonoBehaviour
                         case "Int":
                         case "uInt":
                             {
-                                int value1 = valueDic.ContainsKey(fieldName) ? int.Parse(valueDic[fieldName]) : 0;
-                                fiedls[i].SetValue(newObj, value1 >= 0 ? value1 : 0);
+                                long value1 = valueDic.ContainsKey(fieldName) ? long.Parse(valueDic[fieldName]) : 0;
+                                fiedls[i].SetValue(newObj, Convert.ChangeType(value1 >= 0 ? value1 : 0, fiedls[i].FieldType));
                                 break;
                             }
-                        case "Float":
-                            float value2 = valueDic.ContainsKey(fieldName) ? float.Parse(valueDic[fieldName]) : 0;
+                        case "Single":
+                            float value2 = valueDic.ContainsKey(fieldName) ? float.Parse(valueDic[fieldName], CultureInfo.InvariantCulture) : 0;
                             fiedls[i].SetValue(newObj, value2);
                             break;
                     }
@@ -146,14 +147,22 @@ public class PlayerPrefsExtend :MonoBehaviour
 
     IEnumerator Request_WWW(string getUrl, WWWForm wwForm, Action<string> callBack = null)
     {
-        WWW www = new WWW(getUrl, wwForm);
-        yield return www;
-
-        if (string.IsNullOrEmpty(www.error))
+        using (WWW www = new WWW(getUrl, wwForm))
         {
-            if (callBack!=null)
+            yield return www;
+
+            if (string.IsNullOrEmpty(www.error))
             {
-                callBack(www.text);
+                if (callBack!=null)
+                {
+                    callBack(www.text);
+                }
+            }
+            else if (callBack != null)
+            {
+                // A failed load is asked again a second later, so its caller still gets the saved data.
+                yield return new WaitForSeconds(1f);
+                StartCoroutine(Request_WWW(getUrl, wwForm, callBack));
             }
         }
     }

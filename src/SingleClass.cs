@@ -26,7 +26,10 @@ public abstract class SingleClass<T> : MonoBehaviour where T : SingleClass<T>
 	
 	protected void OnDestroy()
 	{
-		// Any destroyed instance clears the reference, even if it was not the current one.
-		_interface =null;
+		// Only the current instance clears the reference.
+		if (_interface == this)
+		{
+			_interface =null;
+		}
 	}
 }

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using Microsoft.AspNetCore.Builder;
@@ -22,7 +20,8 @@ public sealed class GameSession : IDisposable
     public StringWriter Log = new StringWriter();
     public Host Host;
     private readonly WebApplication server;
-    private readonly string proxy;
+    public readonly string proxy;
+    private static string certificateFolder;
     private readonly TextWriter console = Console.Out;
 
     public GameSession()
@@ -31,7 +30,18 @@ public sealed class GameSession : IDisposable
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = SaveServer.Start(port, Path.Combine(Folder, "server"));
+        string serverFolder = Directory.CreateDirectory(Path.Combine(Folder, "server")).FullName;
+        // Every server keeps the first one's certificate, the one that SSL_CERT_FILE names.
+        if (certificateFolder == null)
+        {
+            certificateFolder = serverFolder;
+            Environment.SetEnvironmentVariable("SSL_CERT_FILE", Path.Combine(serverFolder, "server.crt"));
+        }
+        else
+        {
+            File.Copy(Path.Combine(certificateFolder, "server.pfx"), Path.Combine(serverFolder, "server.pfx"));
+        }
+        server = SaveServer.Start(port, serverFolder);
         proxy = "http://127.0.0.1:" + port;
         Environment.SetEnvironmentVariable("http_proxy", proxy);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Folder, "prefs.json"));
@@ -41,15 +51,18 @@ public sealed class GameSession : IDisposable
     /// <summary>Talks to the data server as the game does: with content it stores, without it answers.</summary>
     public string Post(string content = null)
     {
-        Dictionary<string, string> form = new Dictionary<string, string> { { "gameId", "1" }, { "deviceCode", "device-0001" }, { "openId", "player-0001" } };
+        WWWForm form = new WWWForm();
+        form.AddField("gameId", 1);
+        form.AddField("deviceCode", "device-0001");
+        form.AddField("openId", "player-0001");
         if (content != null)
         {
-            form["content"] = content;
+            form.AddField("content", content);
         }
-        using (HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy) }))
-        {
-            return client.PostAsync("http://www.welrarix.cn/loadData/change.login", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-        }
+        WWW answer = new WWW("https://www.welrarix.cn/loadData/change.login", form);
+        Assert.False(answer.keepWaiting);
+        Assert.Null(answer.error);
+        return answer.text;
     }
 
     public const string Bests = "user.StageMaxScore#120,user.EndlessScore#340,";

@@ -89,4 +89,43 @@ public class LaunchTests
             Assert.Single(game.Log.ToString().Split('\n'), line => line == "Ad: banner");
         }
     }
+
+    [Fact]
+    public void ALaunchWhileTheServerIsDownLoadsThePlayerOnceItAnswers()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer();
+            System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+            game.Launch();
+            game.Run("wait 3");
+            Assert.DoesNotContain("SDK reportRoleInfo", game.Log.ToString());
+            System.Environment.SetEnvironmentVariable("http_proxy", game.proxy);
+            game.Run("wait 2");
+            Assert.Contains("SDK reportRoleInfo: player-0001", game.Log.ToString());
+            Assert.Equal("120", GameSession.TextAt("MainCanvas/Hall/HallUI/StageBest"));
+        }
+    }
+
+    public class Record
+    {
+        public string note;
+        public long total = 5000000000;
+        public float rate = 1.5f;
+    }
+
+    [Fact]
+    public void SavedFieldsOfEveryKindComeBack()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Launch();
+            PlayerPrefsExtend.Interface.Save("record", new Record());
+            Record loaded = null;
+            PlayerPrefsExtend.Interface.GetValue<Record>("record", record => loaded = record);
+            Engine.RunFrames(3);
+            Assert.Equal(5000000000, loaded.total);
+            Assert.Equal(1.5f, loaded.rate);
+        }
+    }
 }

@@ -46,6 +46,20 @@ public class ResultsTests
     }
 
     [Fact]
+    public void BuyingBeforeTheGiftCoinsArriveLeavesTheCountAtTheStoredGems()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.SeedPlayer(GameSession.Bests + Played + "user._taskId#8,");
+            game.Launch();
+            results(game);
+            int before = User.Mange.Gem;
+            Assert.Equal("", game.Run("tap Gift/Icon", "tap ClearingUI/Skin", "wait 0.5", "tap Group1"));
+            Assert.InRange(gemsAfterCount(), 1, before - 1);
+        }
+    }
+
+    [Fact]
     public void AMetChallengeOpensItsAwardAndTheResultsShowTheNextOne()
     {
         using (GameSession game = new GameSession())

@@ -1,9 +1,12 @@
-// Stand-in for Unity's WWW and WWWForm: a real HTTP POST through HttpClient, sent in order, one at a
-// time. It honours the standard http_proxy setting, read at each request.
+// Stand-in for Unity's WWW and WWWForm: a real HTTP(S) POST through HttpClient, sent in order, one at
+// a time. It honours the standard http_proxy setting, read at each request, and trusts the system's
+// certificates, or only those in the file that SSL_CERT_FILE names, as OpenSSL does.
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -23,7 +26,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly object gate = new object();
         private static Task last = Task.CompletedTask;
@@ -49,7 +52,7 @@ namespace UnityEngine
                 string key = proxy ?? string.Empty;
                 if (!clients.TryGetValue(key, out HttpClient client))
                 {
-                    HttpClientHandler handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
+                    HttpClientHandler handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy), ServerCertificateCustomValidationCallback = trusted };
                     if (handler.UseProxy)
                     {
                         handler.Proxy = new WebProxy(proxy);
@@ -58,6 +61,21 @@ namespace UnityEngine
                     clients[key] = client;
                 }
                 return client;
+            }
+        }
+
+        private static bool trusted(HttpRequestMessage message, X509Certificate2 certificate, X509Chain systemChain, SslPolicyErrors errors)
+        {
+            string roots = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+            if (string.IsNullOrEmpty(roots) || errors != SslPolicyErrors.RemoteCertificateChainErrors)
+            {
+                return errors == SslPolicyErrors.None;
+            }
+            using (X509Chain chain = new X509Chain())
+            {
+                chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(roots);
+                return chain.Build(certificate);
             }
         }
 
@@ -76,6 +94,11 @@ namespace UnityEngine
             {
                 error = e.Message;
             }
+        }
+
+        /// <summary>The answer is read whole in send, so nothing is left to release.</summary>
+        public void Dispose()
+        {
         }
 
         /// <summary>The frame that checks it waits for the answer, so it comes on the next frame.</summary>
