@@ -75,7 +75,7 @@ public class BallManage : MonoBehaviour
     void FixedUpdate()
     {
         // 暂停（死亡、升级）时小球不动
-        if (!isFreeFall && !(isPlay && SingleClass<GameManage>.Interface.CurrentGameState.Equals(GameState.InGame)))
+        if (!isFreeFall && !(isPlay && GameManage.Interface.CurrentGameState.Equals(GameState.InGame)))
         {
             return;
         }

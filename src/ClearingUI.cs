@@ -101,7 +101,7 @@ public class ClearingUI : GameWindow
 	public override void init()
 	{
         // Raised by onResulit_GetPackage with the package id that was just claimed.
-        BaseManage<EventManage>.Manage.AddEventListener(EventKey.UpDatePackage,upDatePackageId);
+        EventManage.Manage.AddEventListener(EventKey.UpDatePackage,upDatePackageId);
 	}
 
     public void show(bool isBreakARecord,int score,int gemNum)
@@ -123,8 +123,8 @@ public class ClearingUI : GameWindow
         bestGo.SetActive(isBreakARecord);
         maxScoreObj.SetActive(!isBreakARecord);
         GA_Ctrl.click_rankshare(isBreakARecord);
-        GA_Ctrl.JieSuan_VideoLoaded(SingleClass<GameManage>.Interface.IsRewardVideoAdLoaded);
-        GA_Ctrl.Gift_VideoLoaded(SingleClass<GameManage>.Interface.IsRewardVideoAdLoaded);
+        GA_Ctrl.JieSuan_VideoLoaded(GameManage.Interface.IsRewardVideoAdLoaded);
+        GA_Ctrl.Gift_VideoLoaded(GameManage.Interface.IsRewardVideoAdLoaded);
     }
     
     #region 当在线礼包领取之后
@@ -240,7 +240,7 @@ public class ClearingUI : GameWindow
             // The id and award are captured before the event is raised.
             int packageId = User.Mange.PackageId;
             PackageData data = DataManage.Manage.getTable<PackageData>().getData(packageId);
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDatePackage, packageId);
+            EventManage.Manage.InvokeEvent(EventKey.UpDatePackage, packageId);
             GemManage.Instance.onGemChange(data.AwardNum, gemDorpVec);
         }
     }
@@ -251,7 +251,7 @@ public class ClearingUI : GameWindow
         SoundManager.Manage.playEffectById(1001);
         gotoUI(() =>
         {
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.ReturnToTheHall, null);
+            EventManage.Manage.InvokeEvent(EventKey.ReturnToTheHall, null);
         }, false);
     }
 
@@ -260,7 +260,7 @@ public class ClearingUI : GameWindow
         SoundManager.Manage.playEffectById(1001);
         gotoUI(() =>
         {
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, null);
+            EventManage.Manage.InvokeEvent(EventKey.GameEnterArena, null);
         }, false);
         GA_Ctrl.JieSuan_RestarClick();
     }
@@ -303,7 +303,7 @@ public class ClearingUI : GameWindow
     {
         if (resulit)
         {
-            SingleClass<GameManage>.Interface.isNoAds=true;
+            GameManage.Interface.isNoAds=true;
             noAdsObj.SetActive(false);
         }
     }

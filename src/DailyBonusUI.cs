@@ -43,7 +43,7 @@ public class DailyBonusUI : GameWindow
             dailyBonusItem.init(data, new Action<LoginPackData, Vector2>(getGift));
             bonuArray[i] = dailyBonusItem;
 		}
-        BaseManage<EventManage>.Manage.AddEventListener(EventKey.UpDateDailyBonusTime,new Action<object>(upDataTime));
+        EventManage.Manage.AddEventListener(EventKey.UpDateDailyBonusTime,new Action<object>(upDataTime));
 	}
 
 	public void show(bool isShowBack)
@@ -83,7 +83,7 @@ public class DailyBonusUI : GameWindow
         // The flag is cleared and the event raised before refreshing, so the item states reflect
         // the updated bonus id.
         isCanGetGift = false;
-        BaseManage<EventManage>.Manage.InvokeEvent(EventKey.UpDateDailyBonus, data.id);
+        EventManage.Manage.InvokeEvent(EventKey.UpDateDailyBonus, data.id);
         changeGiftState();
         // The gem drop starts 5 units below the tapped item.
         vec.y -= 5;

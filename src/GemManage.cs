@@ -65,7 +65,7 @@ public class GemManage : MonoBehaviour
         {
             gem = transform.Find("Gem").gameObject;
             // Full-screen layouts move the icon to anchored y -55.
-            if (BaseManage<FullScreenAdaptation>.Manage.isFullScreen)
+            if (FullScreenAdaptation.Manage.isFullScreen)
             {
                 RectTransform rectTm = gem.GetComponent<RectTransform>();
                 Vector2 vector2 = rectTm.anchoredPosition;

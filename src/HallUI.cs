@@ -40,7 +40,7 @@ public class HallUI : GameWindow
             // The arena type is set before the enter event, because the results screen later reads
             // it to pick a best score.
             ArenaManage.Manage.setArenaType(ArenaType.StageMode);
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, false);
+            EventManage.Manage.InvokeEvent(EventKey.GameEnterArena, false);
             gameObject.SetActive(false);
         },-2.5f);
 	}
@@ -51,7 +51,7 @@ public class HallUI : GameWindow
         playFinishAnimation(anim, "HallAnimation", () =>
         {
             ArenaManage.Manage.setArenaType(ArenaType.EndlessMode);
-            BaseManage<EventManage>.Manage.InvokeEvent(EventKey.GameEnterArena, false);
+            EventManage.Manage.InvokeEvent(EventKey.GameEnterArena, false);
             gameObject.SetActive(false);
         }, -2.5f);
     }

@@ -69,7 +69,7 @@ public class LanguageUI : GameWindow
 	private void btnCallBack_Ok()
 	{
 		SoundManager.Manage.playEffectById(1001);
-		SingleClass<GameManage>.Interface.setLanguage(language);
+		GameManage.Interface.setLanguage(language);
 		gameObject.SetActive(false);
 	}
 	

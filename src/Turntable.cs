@@ -72,6 +72,6 @@ public class Turntable : GameWindow
         SoundManager.Manage.playEffectById(1001);
         StopAllCoroutines();
         gameObject.SetActive(false);
-        callBack(!SingleClass<GameManage>.Interface.isNoAds);
+        callBack(!GameManage.Interface.isNoAds);
     }
 }
