@@ -56,8 +56,7 @@ public class DailyBonusItem : MonoBehaviour
 			receive = transform.Find("Receive").gameObject;
 			award = transform.Find("Award").GetComponent<Text>();
 			award.text=packData.AwardNum+string.Empty;
-			Button component = receive.GetComponent<Button>();
-			component.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_Get));
+			receive.GetComponent<Button>().onClick.AddListener(btnCallBack_Get);
 			this.actionCallBack = actionCallBack;
 		}
 	}	

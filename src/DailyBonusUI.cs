@@ -40,10 +40,10 @@ public class DailyBonusUI : GameWindow
             DailyBonusItem dailyBonusItem = null;
 			LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
             dailyBonusItem= itemArray[i].AddComponent<DailyBonusItem>();
-            dailyBonusItem.init(data, new Action<LoginPackData, Vector2>(getGift));
+            dailyBonusItem.init(data, getGift);
             bonuArray[i] = dailyBonusItem;
 		}
-        EventManage.Manage.AddEventListener(EventKey.UpDateDailyBonusTime,new Action<object>(upDataTime));
+        EventManage.Manage.AddEventListener(EventKey.UpDateDailyBonusTime,upDataTime);
 	}
 
 	public void show(bool isShowBack)

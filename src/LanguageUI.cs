@@ -50,12 +50,9 @@ public class LanguageUI : GameWindow
             tgAry[i] = toggle;
         }
 
-		Button component = really.transform.Find("OK").GetComponent<Button>();
-		component.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_Ok));
-		Button component2 = really.transform.Find("NO").GetComponent<Button>();
-		component2.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_no));
-		Button component3 = transform.Find("BackBtn").GetComponent<Button>();
-		component3.onClick.AddListener(new UnityEngine.Events.UnityAction(btnCallBack_Back));
+		really.transform.Find("OK").GetComponent<Button>().onClick.AddListener(btnCallBack_Ok);
+		really.transform.Find("NO").GetComponent<Button>().onClick.AddListener(btnCallBack_no);
+		transform.Find("BackBtn").GetComponent<Button>().onClick.AddListener(btnCallBack_Back);
 	}	
 
 	private void onValueChanged_Language(string language)
