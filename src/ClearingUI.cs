@@ -93,10 +93,6 @@ public class ClearingUI : GameWindow
             return _gemDorpVec;
         }
     }
-
-    public ClearingUI()
-	{
-	}
 	
 	public override void init()
 	{

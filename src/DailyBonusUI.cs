@@ -26,10 +26,6 @@ public class DailyBonusUI : GameWindow
         set { _isCanGetGift = value; }
     }
 
-    public DailyBonusUI()
-	{
-	}
-
     public override void init()
 	{
         bonuArray = new DailyBonusItem[itemArray.Length];

@@ -17,9 +17,6 @@ public class HallUI : GameWindow
     [SerializeField, Tooltip("感叹")]
     private GameObject plaintObj;
 
-    public HallUI()
-    {
-    }
     #region 初始化
     public void init()
     {

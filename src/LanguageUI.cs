@@ -14,10 +14,6 @@ public class LanguageUI : GameWindow
 	private string[] languageAry;
 	private string language=string.Empty;
 
-    public LanguageUI()
-	{
-	}
-
 	public override void init()
 	{
         // The order must match the toggle children under Catalogue/Content; child i is taken for

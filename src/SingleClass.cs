@@ -6,9 +6,6 @@ using UnityEngine;
 public abstract class SingleClass<T> : MonoBehaviour where T : SingleClass<T>
 {
 	private static T _interface = null;
-	protected SingleClass()
-	{
-	}
 
 	public static T Interface
 	{
