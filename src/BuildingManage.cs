@@ -34,9 +34,7 @@ public class BuildingManage : BaseManage<BuildingManage> {
                 buildingPrefabs = Resources.Load<GameObject>("Building/Building");
             }
 
-            GameObject go = null;
-            go = GameObject.Instantiate(buildingPrefabs);
-            building = go.GetComponent<Building>();
+            building = GameObject.Instantiate(buildingPrefabs).GetComponent<Building>();
         }
 
         return building;

@@ -88,7 +88,7 @@ public class ClearingUI : GameWindow
             {
                 RectTransform rectTransform = giftObj.transform as RectTransform;
 
-                _gemDorpVec =(Vector2)(rectTransform.localPosition + rectTransform.anchoredPosition3D + new Vector3(-20,-103, 0));
+                _gemDorpVec = rectTransform.localPosition + rectTransform.anchoredPosition3D + new Vector3(-20,-103, 0);
             }
             return _gemDorpVec;
         }

@@ -19,12 +19,7 @@ public class DailyBonusUI : GameWindow
     [SerializeField, Tooltip("返回")]
     private GameObject backGo;
 
-	private bool _isCanGetGift;
-    private bool isCanGetGift
-    {
-        get { return _isCanGetGift; }
-        set { _isCanGetGift = value; }
-    }
+    private bool isCanGetGift;
 
     public override void init()
 	{
@@ -33,9 +28,8 @@ public class DailyBonusUI : GameWindow
         // there are items.
         for (int i = 0; i < itemArray.Length; i++)
 		{
-            DailyBonusItem dailyBonusItem = null;
 			LoginPackData data = DataManage.Manage.getTable<LoginPackData>().getData(i + 1);
-            dailyBonusItem= itemArray[i].AddComponent<DailyBonusItem>();
+            DailyBonusItem dailyBonusItem = itemArray[i].AddComponent<DailyBonusItem>();
             dailyBonusItem.init(data, getGift);
             bonuArray[i] = dailyBonusItem;
 		}

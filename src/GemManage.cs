@@ -200,7 +200,6 @@ public class GemManage : MonoBehaviour
             for (int i = 0; i < goldAry.Length; i++)
             {
                 GameObject go = null;
-                EffectItem item = null;
 
                 if (i == 0)
                 {
@@ -212,7 +211,7 @@ public class GemManage : MonoBehaviour
                     go.transform.SetParent(gemParent, false);
                 }
 
-                item = go.GetComponent<EffectItem>();
+                EffectItem item = go.GetComponent<EffectItem>();
                 item.init(i, targetPos, onMoveEndCallBack);
                 goldAry[i] = item;
             }

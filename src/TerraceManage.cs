@@ -56,9 +56,7 @@ public class TerraceManage : BaseManage<TerraceManage>
                 prefabsDic[type].Add(index, go);
             }
 
-            GameObject terraceGo = null;
-            terraceGo = Instantiate(prefabsDic[type][index]) as GameObject;
-            terrace = terraceGo.GetComponent<Terrace>();
+            terrace = Instantiate(prefabsDic[type][index]).GetComponent<Terrace>();
         }
 
         terrace.gameObject.SetActive(true);

@@ -97,7 +97,7 @@ public class WindowManage
             windowDic.Add(gwid, null);
             string path = "GameWindow/" + gwid;
             GameObject go = Resources.Load<GameObject>(path);
-            go = GameObject.Instantiate(go) as GameObject;
+            go = GameObject.Instantiate(go);
             go.SetActive(false);
             GameWindow window = go.GetComponent<T>();
             window.init();
@@ -140,7 +140,7 @@ public class WindowManage
                         if (User.Mange.UserSkinArray[k].Equals(ShopId))
                         {
                             isContains = true;
-                            break; ;
+                            break;
                         }
                     }
 
