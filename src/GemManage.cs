@@ -336,8 +336,8 @@ public class GemManage : MonoBehaviour
                 // at 270° (index 5).
                 int angles = index * 60 - 30;
                 secondMoveTime = index * 0.1f + 2f;
-                inCirclePos.x = r * Mathf.Cos(angles * 3.1415927f / 180);
-                inCirclePos.y = r * Mathf.Sin(angles * 3.1415927f / 180);
+                inCirclePos.x = r * Mathf.Cos(angles * Mathf.PI / 180);
+                inCirclePos.y = r * Mathf.Sin(angles * Mathf.PI / 180);
                 terminationPoint = endPos;
                 this.onMoveEndCallBack = onMoveEndCallBack;
             }
@@ -385,12 +385,12 @@ public class GemManage : MonoBehaviour
                         rectTm.anchoredPosition = Vector2.MoveTowards(rectTm.anchoredPosition, targetPos, moveTime * Time.deltaTime);
                         if (moveState.Equals(MoveState.SecondMove))
                         {
-                            float num = Vector2.Distance(rectTm.anchoredPosition, targetPos) / distance;
+                            float scale = Vector2.Distance(rectTm.anchoredPosition, targetPos) / distance;
                             // The scale follows the remaining fraction but never drops below 0.8.
                             // It shrinks from 1 to 0.8 over the first fifth of the leg, then
                             // holds.
-                            num = Mathf.Max(0.8f, num);
-                            rectTm.localScale = Vector3.one * num;
+                            scale = Mathf.Max(0.8f, scale);
+                            rectTm.localScale = Vector3.one * scale;
                         }
                     }
 

@@ -34,20 +34,20 @@ public class HallUIManage : MonoBehaviour
     /// </summary>
     private void UpDateDailyBonus(object obj)
     {
-        int isFirstLogin = (int)obj;
+        int bonusId = (int)obj;
 
-        if(isFirstLogin > 7)
+        if(bonusId > 7)
         {
             return;
         }
 
-        if (isFirstLogin > 0)
+        if (bonusId > 0)
         {
             User.Mange.DailyBonusId++;
-            int index = isFirstLogin + 1;
+            int index = bonusId + 1;
             index = Mathf.Clamp(index, 1, 7);
-            LoginPackData packageTime = DataManage.Manage.getTable<LoginPackData>().getData(index);
-            User.Mange.setDailyBonusTime(packageTime.waitTime);
+            LoginPackData packData = DataManage.Manage.getTable<LoginPackData>().getData(index);
+            User.Mange.setDailyBonusTime(packData.waitTime);
         }
 
         signGo.SetActive(User.Mange.DailyBonusId <= 7);

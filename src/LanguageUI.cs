@@ -34,11 +34,11 @@ public class LanguageUI : GameWindow
             {
                 toggle.isOn = true;
             }
-            toggle.onValueChanged.AddListener((arg0) =>
+            toggle.onValueChanged.AddListener((isOn) =>
             {
                 // Only turning a toggle on reacts; the events fired when others switch off are
                 // ignored.
-                if (arg0)
+                if (isOn)
                 {
                     onValueChanged_Language(lang);
                 }
