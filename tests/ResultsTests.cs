@@ -4,8 +4,6 @@ using Xunit;
 
 public class ResultsTests
 {
-    private const string Played = "user._dailyBonusId#8,user._firstDieForEveryDay#1000,";
-
     private static void results(GameSession game)
     {
         game.Run("tap StageBtn", "wait 2");
@@ -25,7 +23,7 @@ public class ResultsTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played + "user._taskId#8,");
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             User.Mange.PackageId = 4;
             User.Mange.PackageTime = DateTime.Now.AddSeconds(10).ToString();
@@ -50,7 +48,7 @@ public class ResultsTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played + "user._taskId#8,");
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             results(game);
             int before = User.Mange.Gem;
@@ -64,7 +62,7 @@ public class ResultsTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played);
+            game.SeedPlayer(GameSession.Bests + "user._dailyBonusId#8,user._firstDieForEveryDay#1000,");
             game.Launch();
             results(game);
             Assert.Contains("TaskAwardUI/Describe: Play 1 game", game.Screen);
@@ -84,7 +82,7 @@ public class ResultsTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played + "user._taskId#8,");
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             results(game);
             game.Run("tap NoAds");
@@ -103,7 +101,7 @@ public class ResultsTests
     {
         using (GameSession game = new GameSession())
         {
-            game.SeedPlayer(GameSession.Bests + Played + "user._taskId#8,");
+            game.SeedPlayer(GameSession.Bests + GameSession.Played);
             game.Launch();
             results(game);
             game.Run("tap Share", "wait 1");
